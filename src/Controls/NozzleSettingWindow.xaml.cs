@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace ObriRa.SettingPage.Controls
+{
+    /// <summary>
+    /// NozzleSettingWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class NozzleSettingWindow : Window
+    {
+        public NozzleSettingWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Moving focus off the edited text box makes its pending edit take effect before the
+        /// window is used further.
+        /// </summary>
+        private void Window_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            var textbox = Keyboard.FocusedElement as TextBox;
+
+            if (textbox != null)
+            {
+                // Next is tried so focus lands on the following element.
+                TraversalRequest tRequest = new TraversalRequest(FocusNavigationDirection.Next);
+
+                textbox.MoveFocus(tRequest);
+            }
+        }
+    }
+}
