@@ -1,0 +1,8 @@
+namespace ObriRa.Core
+{
+    public interface IServiceController
+    {
+        IGlobalDelegate GlobalDelegateService { get; }
+        ISDK SDKService { get; }
+    }
+}
