@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ObriRa.SettingPage.ViewModels;
 
 namespace ObriRa.SettingPage.Controls
 {
@@ -29,6 +30,14 @@ namespace ObriRa.SettingPage.Controls
 
                 textbox.MoveFocus(tRequest);
             }
+        }
+
+        /// <summary>
+        /// A colour choice hands its row to the view model, which shows the colour's RGB.
+        /// </summary>
+        private void ColorComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((NozzleSettingViewModel)DataContext).Command_SelectedColorChanged.Execute(((FrameworkElement)sender).DataContext);
         }
     }
 }
