@@ -49,7 +49,7 @@ namespace ObriRa.Common
         /// Writes the value to the property's profile key; only when the board accepts it does the
         /// field take the value and the property raise its change.
         /// </summary>
-        public void BaseTypeTrySetProfile<T>(T value, string propertyName)
+        protected void BaseTypeTrySetProfile<T>(T value, string propertyName)
         {
             PropertyInfo property = GetType().GetProperty(propertyName);
             ConfigsKeyAttribute configsKey = property.GetCustomAttribute<ConfigsKeyAttribute>();
