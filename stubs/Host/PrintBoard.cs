@@ -1,5 +1,5 @@
 // Stands in for the print board and its SDK: the profile is kept in memory, seeded from
-// PrintBoard.json beside the program; the Z axis is one position that moves at once.
+// PrintBoard.json beside the program; a Z move ends 100 ms after it starts, unless a stop cuts it short.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -18,12 +18,20 @@ namespace Host
     {
         private readonly JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PrintBoard.json")));
         private readonly GlobalDelegate globalDelegate;
+        private readonly object zLock = new object();
+        /// <summary>
+        /// The number of the last Z move started, and its target while it runs (null once it has
+        /// ended or been stopped).
+        /// </summary>
+        private int zMove;
+        private double? zTarget;
 
         [ImportingConstructor]
-        public PrintBoard([Import(typeof(IGlobalDelegate))] IGlobalDelegate globalDelegate)
+        public PrintBoard([Import(typeof(IGlobalDelegate))] IGlobalDelegate globalDelegate, [Import(typeof(IEventAggregator))] IEventAggregator eventAggregator)
         {
             this.globalDelegate = (GlobalDelegate)globalDelegate;
             Profile = ((JObject)data["Profile"]).Properties().ToDictionary(p => p.Name, p => p.Value.ToString(Formatting.None));
+            eventAggregator.GetEvent<MoveControlEvent>().Subscribe(MoveControl);
         }
 
         /// <summary>
@@ -38,6 +46,10 @@ namespace Host
         public float FillInkTime { get; private set; }
         public float FillInkShiftTime { get; private set; }
         public bool[] AutoMeasureHeight { get; private set; }
+        /// <summary>
+        /// One name per head of the head modules.
+        /// </summary>
+        public List<string> HeadNames => data["PrintheadModuleInfo"]["HeadInfo"].Select(h => (string)h["Name"]).ToList();
 
         public bool GetProfile_SDK(string key, StringBuilder value)
         {
@@ -74,7 +86,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The move ends after this call has returned; the host then raises ZAxisMoveFinishedEvent.
+        /// The move ends 100 ms after this call: the axis reaches its target, unless a stop came
+        /// first, and the host then raises ZAxisMoveFinishedEvent("-1").
         /// </summary>
         public bool SetAxisMoveToPos_SDK(string axis, int speedLevel, double pos, int mode)
         {
@@ -82,9 +95,39 @@ namespace Host
             {
                 return false;
             }
-            ZPosition = mode == 0 ? ZPosition + pos : pos;
-            Task.Delay(100).ContinueWith(t => globalDelegate.RaiseZAxisMoveFinished("-1"));
+            int move;
+            lock (zLock)
+            {
+                zTarget = mode == 0 ? ZPosition + pos : pos;
+                move = ++zMove;
+            }
+            Task.Delay(100).ContinueWith(t =>
+            {
+                lock (zLock)
+                {
+                    if (move == zMove && zTarget.HasValue)
+                    {
+                        ZPosition = zTarget.Value;
+                        zTarget = null;
+                    }
+                }
+                globalDelegate.RaiseZAxisMoveFinished("-1");
+            });
             return true;
+        }
+
+        /// <summary>
+        /// The host's motion control: a stop of the Z axis leaves it where it is.
+        /// </summary>
+        private void MoveControl(MoveInfo info)
+        {
+            if (info.Axis == "ZMotor" && info.Type == MoveType.STOP)
+            {
+                lock (zLock)
+                {
+                    zTarget = null;
+                }
+            }
         }
 
         public bool GetSprayPositionInfo_SDK(ref SPrayPositionInfo info)

@@ -23,10 +23,12 @@ namespace Host
             app.MainWindow = mainWindow;
             mainWindow.Show();
 
-            // Once the board is connected the host tells its pages to read it.
+            // Once the board is connected the host tells its pages to read it, and lists its heads.
             IEventAggregator eventAggregator = container.GetExportedValue<IEventAggregator>();
             eventAggregator.GetEvent<ParamLoadedEvent>().Publish(true);
             eventAggregator.GetEvent<ProjectLoadedEvent>().Publish(true);
+            PrintBoard board = (PrintBoard)container.GetExportedValue<ISDK>();
+            ((GlobalDelegate)container.GetExportedValue<IGlobalDelegate>()).RaiseNozzleInfoUpdata(board.HeadNames);
             app.Run(mainWindow);
         }
 

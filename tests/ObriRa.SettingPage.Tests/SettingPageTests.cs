@@ -180,23 +180,24 @@ namespace ObriRa.SettingPage.Tests
         }
 
         [Fact]
-        public void ZAxisStop_ReadsPositionAndIgnoresTheLateFinish()
+        public void ZAxisStop_LeavesAxisWhereItWasAlsoAfterTheLateFinish()
         {
             Data.ZAxisMoveDistance = 5;
             MoveAndWait(() =>
             {
                 vm.Command_ZAxisMoveUp.Execute(null);
                 vm.Command_ZAxisStop.Execute(null);
-                Assert.Equal(5f, Status.G_PrintLocation_Z);
+                Assert.Equal(0f, Status.G_PrintLocation_Z);
             });
-            Assert.Equal(5f, Status.G_PrintLocation_Z);
+            Assert.Equal(0, Board.ZPosition);
+            Assert.Equal(0f, Status.G_PrintLocation_Z);
         }
 
         [Fact]
         public void ZAxisSetHeightAndMeasure_DriveTheBoard()
         {
             Status.G_PrintLocation_Z = 12;
-            vm.Command_ZAxisSetHeight.Execute(null);
+            MoveAndWait(() => vm.Command_ZAxisSetHeight.Execute(null));
             Assert.Equal(12, Board.ZPosition);
             Assert.True(Status.IsZAxisSetHeight);
 
