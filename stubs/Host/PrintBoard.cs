@@ -20,11 +20,9 @@ namespace Host
         private readonly GlobalDelegate globalDelegate;
         private readonly object zLock = new object();
         /// <summary>
-        /// The number of the last Z move started, and its target while it runs (null once it has
-        /// ended or been stopped).
+        /// Counts the Z moves and stops; a move reaches its target only if nothing came after it.
         /// </summary>
         private int zMove;
-        private double? zTarget;
 
         [ImportingConstructor]
         public PrintBoard([Import(typeof(IGlobalDelegate))] IGlobalDelegate globalDelegate, [Import(typeof(IEventAggregator))] IEventAggregator eventAggregator)
@@ -95,20 +93,20 @@ namespace Host
             {
                 return false;
             }
+            double target;
             int move;
             lock (zLock)
             {
-                zTarget = mode == 0 ? ZPosition + pos : pos;
+                target = mode == 0 ? ZPosition + pos : pos;
                 move = ++zMove;
             }
             Task.Delay(100).ContinueWith(t =>
             {
                 lock (zLock)
                 {
-                    if (move == zMove && zTarget.HasValue)
+                    if (move == zMove)
                     {
-                        ZPosition = zTarget.Value;
-                        zTarget = null;
+                        ZPosition = target;
                     }
                 }
                 globalDelegate.RaiseZAxisMoveFinished("-1");
@@ -125,7 +123,7 @@ namespace Host
             {
                 lock (zLock)
                 {
-                    zTarget = null;
+                    zMove++;
                 }
             }
         }
