@@ -127,8 +127,9 @@ namespace ObriRa.SettingPage.ViewModels
             {
                 m_InsertDotMode = value;
 
-                // Mode 0 checks both nozzles, 3 only nozzle 0, 4 only nozzle 1. The backing field
-                // is set directly so no profile write happens here.
+                // Mode 0 checks both nozzles, 3 only nozzle 0, 4 only nozzle 1; an unchecked nozzle
+                // is cleared in the shared list too. The backing field is set directly so no
+                // profile write happens here.
                 if (value == 0)
                 {
                     isChecked = true;
@@ -146,7 +147,13 @@ namespace ObriRa.SettingPage.ViewModels
                     ChkValueList[1] = true;
                 }
                 else
-                { isChecked = false; }
+                {
+                    isChecked = false;
+                    if (nozzleIndex < ChkValueList.Count)
+                    {
+                        ChkValueList[nozzleIndex] = false;
+                    }
+                }
             }
         }
 

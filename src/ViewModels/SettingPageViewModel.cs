@@ -57,8 +57,7 @@ namespace ObriRa.SettingPage.ViewModels
 
         public int NozzleCheckValue
         {
-            // The getter reads InsertDotMode, so the value stored by the setter is never returned.
-            get { return PrintDataSetVm.InsertDotMode; }
+            get { return m_NozzleCheckValue; }
             set
             {
                 m_NozzleCheckValue = value;
@@ -255,10 +254,10 @@ namespace ObriRa.SettingPage.ViewModels
             if (!PrintDataSetVm.IsFillInking)
             {
                 byte channelNo = PrintDataSetVm.GetCheckedInk;
-                // Times are converted from seconds to milliseconds. IsFillInking only becomes true
-                // if the SDK accepts the start, but IsInjectInk is set to true either way.
+                // Times are converted from seconds to milliseconds. IsFillInking and IsInjectInk
+                // only become true if the SDK accepts the start.
                 PrintDataSetVm.IsFillInking = SDKService.StartCyclicFillInk_SDK(channelNo, (float)(PrintDataSetVm.G_InkingTime * 1000), (float)(PrintDataSetVm.G_InkingShiftTime * 1000));
-                GlobalStatus.IsInjectInk = true;
+                GlobalStatus.IsInjectInk = PrintDataSetVm.IsFillInking;
             }
             else
             {
@@ -424,10 +423,11 @@ namespace ObriRa.SettingPage.ViewModels
         /// <param name="bRet"></param>
         public void LoadConfig(ref bool bRet)
         {
-            // Without a board connection bRet is left untouched, so the caller still sees success.
+            // Without a board connection nothing is loaded, so bRet reports failure.
             if (!GlobalStatus.IsConnect)
             {
                 LogHelper.Instance.WriteInfoLog("Error:板卡没有连上!");
+                bRet = false;
                 return;
             }
             //加载页面参数
@@ -481,7 +481,7 @@ namespace ObriRa.SettingPage.ViewModels
             }
             // Nozzle collections are bound to the UI, so they are rebuilt on the dispatcher
             // thread. The SDK reads above run on the calling thread.
-            Application.Current.Dispatcher.Invoke(() =>
+            bool bChannelLoaded = Application.Current.Dispatcher.Invoke(() =>
             {
                 NozzleList.Clear();
 
@@ -539,12 +539,13 @@ namespace ObriRa.SettingPage.ViewModels
                         string key2 = string.Empty;
                         // ChannelColor maps a channel to a channel key. AllChannelDic maps that
                         // key to a colour name, and AllColorDic maps the name to RGB. If any
-                        // lookup misses, the whole dispatcher block stops. Nozzles already built
-                        // keep their partial channel lists, and the sort at the end is skipped.
+                        // lookup misses, the whole dispatcher block stops and LoadProject reports
+                        // failure. Nozzles already built keep their partial channel lists, and the
+                        // sort at the end is skipped.
                         if (!NozzleSettingViewModel.AllChannelDic.TryGetValue(NozzleSettingViewModel.ChannelColor[channelNo], out key1) || !NozzleSettingViewModel.AllColorDic.TryGetValue(key1, out key2))
                         {
                             LogHelper.Instance.WriteErrorLog("Error", new Exception($"获取字典中的值失败!key1={NozzleSettingViewModel.ChannelColor[channelNo]},key2={key1}"));
-                            return;
+                            return false;
                         }
 
                         NozzleChannelModel nozzleEpc = new NozzleChannelModel()
@@ -567,6 +568,7 @@ namespace ObriRa.SettingPage.ViewModels
                 // The dictionary is rebuilt in key order, so the -1 "OFF" entry, added last, is
                 // listed first.
                 NozzleSettingViewModel.AllChannelDic = NozzleSettingViewModel.AllChannelDic.OrderBy(r => r.Key).ToDictionary(o => o.Key, p => p.Value);
+                return true;
             });
 
             #region 白油通道配置
@@ -601,7 +603,7 @@ namespace ObriRa.SettingPage.ViewModels
             }
             #endregion
 
-            return true;
+            return bChannelLoaded;
         }
 
         /// <summary>
@@ -618,8 +620,12 @@ namespace ObriRa.SettingPage.ViewModels
                 strWhiteChannel = strWhiteChannel.Insert(0, wom.IsWhiteChannel == true ? "1" : "0");
                 strOilChannel = strOilChannel.Insert(0, wom.IsOilChannel == true ? "1" : "0");
             }
-            // With no channels the string is empty and the parse throws. The mask also has to fit
-            // in an Int32, which limits it to 31 channels.
+            // With no channels loaded the masks stay as they are. The mask has to fit in an Int32,
+            // which limits it to 31 channels.
+            if (WhiteOilChannels.Count == 0)
+            {
+                return;
+            }
             int whiteChannel = Convert.ToInt32(strWhiteChannel, 2);
             int oilChannel = Convert.ToInt32(strOilChannel, 2);
 

@@ -233,6 +233,10 @@ namespace ObriRa.SettingPage.Tests
         [Fact]
         public void SetWhiteOilChannel_WritesCheckedChannelsAsMasks()
         {
+            // Before the channels are loaded the masks stay as they are.
+            vm.Command_SetWhiteOilChannel.Execute(null);
+            Assert.Equal("16", Board.Profile["m_AddWhiteChannel"]);
+
             for (int i = 1; i <= 8; i++)
             {
                 vm.WhiteOilChannels.Add(new WhiteOilChannelModel { ChannelIndex = i, IsWhiteChannel = i == 1 || i == 3, IsOilChannel = i == 8 });
@@ -281,16 +285,16 @@ namespace ObriRa.SettingPage.Tests
         [Fact]
         public void InsertDotCheckBoxes_SetModeAndKeepOneChecked()
         {
-            var heads = new List<NozzleSettingViewModel>();
-            for (int i = 0; i < 2; i++)
+            // As LoadProject builds each head.
+            Func<int, List<NozzleSettingViewModel>> loadHeads = mode => Enumerable.Range(0, 2).Select(i =>
             {
-                // As LoadProject builds each head.
                 var nozzle = new NozzleSettingViewModel();
                 AttributedModelServices.ComposeParts(container, nozzle);
                 nozzle.NozzleIndex = i;
-                nozzle.InsertDotMode = 0;
-                heads.Add(nozzle);
-            }
+                nozzle.InsertDotMode = mode;
+                return nozzle;
+            }).ToList();
+            var heads = loadHeads(0);
 
             heads[1].IsChecked = false;
             Assert.Equal("3", Board.Profile["m_InsertDotMode"]);
@@ -302,6 +306,13 @@ namespace ObriRa.SettingPage.Tests
             heads[1].IsChecked = false;
             Assert.True(heads[1].IsChecked);
             Assert.Equal("4", Board.Profile["m_InsertDotMode"]);
+
+            // Loaded again as mode 3, only head 0 is checked, so unchecking it is refused.
+            Board.Profile["m_InsertDotMode"] = "3";
+            heads = loadHeads(3);
+            heads[0].IsChecked = false;
+            Assert.True(heads[0].IsChecked);
+            Assert.Equal("3", Board.Profile["m_InsertDotMode"]);
         }
 
         [Fact]
