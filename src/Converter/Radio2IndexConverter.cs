@@ -26,16 +26,16 @@ namespace ObriRa.SettingPage.Converter
 
             // Exact float equality holds because quarter steps are exactly representable in
             // binary.
-            if (tValue == (float)0.25)
+            if (tValue == 0.25f)
             {
                 return 0;
             }
-            else if (tValue == (float)0.5)
+            else if (tValue == 0.5f)
             {
 
                 return 1;
             }
-            else if (tValue == (float)0.75)
+            else if (tValue == 0.75f)
             {
                 return 2;
             }
@@ -62,16 +62,16 @@ namespace ObriRa.SettingPage.Converter
             switch (trueValue)
             {
                 case 0:
-                    return (float)0.25;
+                    return 0.25f;
                 case 1:
-                    return (float)0.5;
+                    return 0.5f;
                 case 2:
-                    return (float)0.75;
+                    return 0.75f;
                 case 3:
-                    return (float)1;
+                    return 1f;
                 // Out-of-range indices fall back to 1, the same ratio as index 3.
                 default:
-                    return (float)1;
+                    return 1f;
             }
         }
 

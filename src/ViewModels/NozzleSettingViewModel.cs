@@ -262,7 +262,7 @@ namespace ObriRa.SettingPage.ViewModels
                 try
                 {
                     ChannelColor[index] = colorId;
-                    PrintDotSelect[index] = (int)channel.CurrDotType;
+                    PrintDotSelect[index] = channel.CurrDotType;
                     PrintInkRatio[index] = channel.CurrInkRatio;
 
                 }

@@ -256,7 +256,7 @@ namespace ObriRa.SettingPage.ViewModels
                 byte channelNo = PrintDataSetVm.GetCheckedInk;
                 // Times are converted from seconds to milliseconds. IsFillInking and IsInjectInk
                 // only become true if the SDK accepts the start.
-                PrintDataSetVm.IsFillInking = SDKService.StartCyclicFillInk_SDK(channelNo, (float)(PrintDataSetVm.G_InkingTime * 1000), (float)(PrintDataSetVm.G_InkingShiftTime * 1000));
+                PrintDataSetVm.IsFillInking = SDKService.StartCyclicFillInk_SDK(channelNo, PrintDataSetVm.G_InkingTime * 1000, PrintDataSetVm.G_InkingShiftTime * 1000);
                 GlobalStatus.IsInjectInk = PrintDataSetVm.IsFillInking;
             }
             else
@@ -381,7 +381,7 @@ namespace ObriRa.SettingPage.ViewModels
             // channel masks below are always overwritten.
             if (!isSpotColorEdited)
             {
-                print_Info.m_WhitePrintMode = PrintDataSetVm.PrintMode; ;
+                print_Info.m_WhitePrintMode = PrintDataSetVm.PrintMode;
                 print_Info.m_OverlapWhiteNumber = PrintDataSetVm.OverlapWhiteNumber;
                 print_Info.m_OverlapOilNumber = PrintDataSetVm.OverlapOilNumber;
                 print_Info.m_WhiteRatio = PrintDataSetVm.WhiteRatio;
@@ -433,7 +433,7 @@ namespace ObriRa.SettingPage.ViewModels
             //加载页面参数
             bRet &= PrintDataSetVm.LoadConfigs();
             // GlobalStatus is assumed to be a GlobalStatusService, or the cast throws.
-            bRet &= ((ConfigHelper)(GlobalStatusService)(object)PrintDataSetVm.GlobalStatus).LoadConfigs();
+            bRet &= ((GlobalStatusService)PrintDataSetVm.GlobalStatus).LoadConfigs();
         }
 
         /// <summary>
