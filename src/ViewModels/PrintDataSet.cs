@@ -591,27 +591,26 @@ namespace ObriRa.SettingPage.ViewModels
         public override bool LoadConfigs()
         {
             var ret = base.LoadConfigs();
-            // The SDK writes its results into these buffers: sb2 gets the JSON name list that is
-            // shown for non-Chinese UI and sb3 gets the one for Chinese. Each buffer is allocated
-            // at 1024 characters.
-            var sb = new StringBuilder(1024);
-            var sb2 = new StringBuilder(1024);
-            var sb3 = new StringBuilder(1024);
+            // The SDK writes its JSON name lists into these buffers, each allocated at 1024
+            // characters.
+            var actionNames = new StringBuilder(1024);
+            var englishTexts = new StringBuilder(1024);
+            var chineseTexts = new StringBuilder(1024);
 
             // If the SDK call fails, CleanActionNameList keeps its previous contents. The change
             // notification below is still raised either way.
-            if (serviceController.SDKService.GetAutoCleanActionNameAndText_SDK(sb, sb2, sb3))
+            if (serviceController.SDKService.GetAutoCleanActionNameAndText_SDK(actionNames, englishTexts, chineseTexts))
             {
                 if(LanguageService.GetCurLanguageType() == LanguageEnum.Chinese)
                 {
                     // The list is replaced with a new instance rather than refilled, so the
                     // explicit CallBack that follows is what makes bindings pick it up.
                     // Deserialising the JSON text "null" would set the list to null.
-                    CleanActionNameList = JsonConvert.DeserializeObject<ObservableCollection<string>>(sb3.ToString());
+                    CleanActionNameList = JsonConvert.DeserializeObject<ObservableCollection<string>>(chineseTexts.ToString());
                 }
                 else
                 {
-                    CleanActionNameList = JsonConvert.DeserializeObject<ObservableCollection<string>>(sb2.ToString());
+                    CleanActionNameList = JsonConvert.DeserializeObject<ObservableCollection<string>>(englishTexts.ToString());
                 }
             }
             CallBack("CleanActionNameList");

@@ -548,7 +548,7 @@ namespace ObriRa.SettingPage.ViewModels
                             return false;
                         }
 
-                        NozzleChannelModel nozzleEpc = new NozzleChannelModel()
+                        NozzleChannelModel nozzleChannel = new NozzleChannelModel()
                         {
                             ChannelNo = j + 1, //新协议通道号是从1开始的
                             Color = key1,
@@ -557,7 +557,7 @@ namespace ObriRa.SettingPage.ViewModels
                             CurrInkRatio = NozzleSettingViewModel.PrintInkRatio[channelNo]
                         };
 
-                        nozzle.NozzleChannelList.Add(nozzleEpc);
+                        nozzle.NozzleChannelList.Add(nozzleChannel);
                     }
 
                     // CurrNozzleChannelList gets its own copy, so edits to it can be compared
