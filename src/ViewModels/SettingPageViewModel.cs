@@ -626,11 +626,8 @@ namespace ObriRa.SettingPage.ViewModels
             {
                 return;
             }
-            int whiteChannel = Convert.ToInt32(strWhiteChannel, 2);
-            int oilChannel = Convert.ToInt32(strOilChannel, 2);
-
-            PrintDataSetVm.AddWhiteChannel = whiteChannel;
-            PrintDataSetVm.AddOilChannel = oilChannel;
+            PrintDataSetVm.AddWhiteChannel = Convert.ToInt32(strWhiteChannel, 2);
+            PrintDataSetVm.AddOilChannel = Convert.ToInt32(strOilChannel, 2);
         }
 
         private bool ParamLoadedHandle(ref bool bRet)
